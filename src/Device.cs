@@ -1,5 +1,5 @@
 using DAL;
-using DAL.SQLiteHelp;
+using static DAL.SQLiteHelp;
 
 using FlowPara;
 

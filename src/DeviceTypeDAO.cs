@@ -2,7 +2,8 @@ using System.Collections.Generic;
 using System.Data;
 using System;
 
-using DAL.SQLiteHelp;
+using DAL;
+using static DAL.SQLiteHelp;
 
 namespace PublicPara
 {

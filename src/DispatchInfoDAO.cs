@@ -4,7 +4,6 @@ using System.Windows.Forms;
 
 using DAL;
 using static DAL.SQLiteHelp;
-using Para;
 using System.Net.NetworkInformation;
 using System.Data;
 

@@ -1,5 +1,4 @@
 using System;
-using Para;
 using DAL;
 using EnumPara;
 

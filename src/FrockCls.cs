@@ -1,6 +1,5 @@
 using DAL;
 using EnumPara;
-using Para;
 
 namespace PublicPara
 {
