@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.IO;
 using System.Linq;
 using Mono.Data.Sqlite;
 
@@ -12,7 +11,7 @@ namespace DAL
     public static class SQLiteHelp
     {
         /// <summary>
-        /// 列的数据类型
+        /// 列的数据类型：前四个为文本，其余为整数
         /// </summary>
         public enum ColumnType { TEXT, Text, String, _text, INT, INTEGER, Integer, Int32, _int }
 
@@ -69,7 +68,7 @@ namespace DAL
 
         private static string CreateTableSql(string Name, ColumnStruct[] Columns, int PrimarykeyIndex)
         {
-            return "create table if not exists \"" + Name + "\" (" +
+            return "create table if not exists \"" + Name.Replace("\"", "\"\"") + "\" (" +
                    string.Join(",", Columns.Select((c, i) => ColumnSql(c, i + 1 == PrimarykeyIndex))) + ")";
         }
 
