@@ -63,9 +63,6 @@ namespace PublicPara
     {
         public static readonly string NGFile = SystemCls.DataDirectory + "\\ng.db";
 
-        private static SQLiteTableStruct mTb_NG;
-        public static SQLiteTableStruct Tb_NG { get { return mTb_NG; } }
-
         /// <summary>
         /// 为每个设备创建NG表，新表按电池数加行
         /// </summary>
@@ -77,7 +74,6 @@ namespace PublicPara
                 new ColumnStruct(){columnName="isng",columnType=ColumnType.INTEGER},
                 new ColumnStruct(){columnName="ngcode",columnType=ColumnType.TEXT},
             };
-            mTb_NG = new SQLiteTableStruct(NGFile, "ng", Columns, 1);
 
             for (int i = 0; i < ListNumbers.Length; i++)
             {
@@ -85,7 +81,7 @@ namespace PublicPara
                 SQLiteHelp.CreateTable(NGFile, new string[] { "ng_" + ListNumbers[i] }, Columns, 1);
                 if (Convert.ToInt32(SQLiteHelp.ExecuteScalar(NGFile, "select count(*) from " + table)) == 0)
                 {
-                    SQLiteHelp.ExecuteNonQuery(NGFile, "with recursive n(i) as (select 1 union all select i+1 from n where i<@p0) insert into " + table + " (batindex,isng,ngcode) select i,0,'' from n", BatteryCounts[i]);
+                    SQLiteHelp.ExecuteNonQuery(NGFile, "with recursive n(i) as (select 1 union all select i+1 from n where i<@p0) insert into " + table + " (batindex,isng,ngcode) select i,0,'' from n where i<=@p0", BatteryCounts[i]);
                 }
             }
         }
