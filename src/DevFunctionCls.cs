@@ -453,19 +453,18 @@ namespace PublicPara
             if ((TotalSection & 8) != 0)
             {
                 Num = 3;
+                btValues.AddRange(BitConverter.GetBytes(Num));
                 #region 第四段    
                 // Capacities are scaled by 10 before being sent as ints.
                 for (int i = 0; i < Flowinfo.Section4_TotalCapacity.BatTotalCapacity.Length; i++)
                 {
-                    btValues.AddRange(BitConverter.GetBytes(int.Parse((Flowinfo.Section4_TotalCapacity.BatTotalCapacity[i] * 10).ToString("0.0"))));
+                    btValues.AddRange(BitConverter.GetBytes(int.Parse((Flowinfo.Section4_TotalCapacity.BatTotalCapacity[i] * 10).ToString("0"))));
                 }
                 // This loop is bounded by BatTotalCapacity's length, so CapacityAlarmValue must be
                 // at least that long.
                 for (int i = 0; i < Flowinfo.Section4_TotalCapacity.BatTotalCapacity.Length; i++)
                 {
-                    // The scaled value must format as a whole number for int.Parse to accept it,
-                    // e.g. 12.5 gives "125". Otherwise it throws.
-                    btValues.AddRange(BitConverter.GetBytes(int.Parse((Flowinfo.Section4_TotalCapacity.CapacityAlarmValue[i] * 10).ToString())));
+                    btValues.AddRange(BitConverter.GetBytes(int.Parse((Flowinfo.Section4_TotalCapacity.CapacityAlarmValue[i] * 10).ToString("0"))));
                 }
                 #endregion
             }

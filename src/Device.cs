@@ -58,7 +58,7 @@ namespace PublicPara
         public DeviceStateCls DeviceStates;
         public Master_VersionCls Master_Version;
         public string NoteInfo;//备注消息
-        public List<object[]> OrderList;//工作指令列表
+        public List<object[]> OrderList = new List<object[]>();//工作指令列表
         public string DeviceRemoteState;//远程设备状态
         public string DeviceRemoteState_Display = "";
         public MachineControlStateCls MachineState;
@@ -166,9 +166,7 @@ namespace PublicPara
                     else
                     {
                         Channels[i - 1].WorkInfo.GetParameter(dataTable_WorkInfo.Rows[i]);
-                        // Checks the device's chart path rather than the channel's before reading
-                        // the channel points.
-                        if (!string.IsNullOrEmpty(WorkInfo.ChartDataPath))
+                        if (!string.IsNullOrEmpty(Channels[i - 1].WorkInfo.ChartDataPath))
                         {
                             pointData = Channels[i - 1].WorkInfo.GetLastChartPoint(Channels[i - 1].LastChartPoint.Length);
                             if (pointData != null) Channels[i - 1].LastChartPoint = pointData;
