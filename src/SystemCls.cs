@@ -200,9 +200,7 @@ namespace PublicPara
                 // stores it again.
                 if (mSelectedDeviceIndexNumber != value)
                 {
-                    // NewIndex holds the index from before the change. The focus event receives
-                    // that earlier index, while the tab events receive the new one.
-                    int NewIndex = mSelectedDeviceIndexNumber;
+                    int NewIndex = value;
                     mSelectedDeviceIndexNumber = value;
 
                     if (SelectedTrigger == 2)

@@ -3,6 +3,7 @@ namespace PublicPara
     /// <summary>
     /// 工作步次状态类,已经不用了，不再维护2016-8-6
     /// </summary>
+    [System.Serializable]
     public class WorkStepStateCls
     {
         //设备工作状态
