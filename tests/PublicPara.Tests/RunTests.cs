@@ -43,6 +43,16 @@ namespace PublicPara.Tests
             work.FlowInfo = Flow("Charge");
         }
 
+        /// <summary>A run on the whole FM-8 and one on channel 2 of the CT-4.</summary>
+        static void StartDeviceAndChannel()
+        {
+            Load();
+            Prepare(FM.WorkInfo, "fm.db");
+            DevFunctionCls.StartWork(FM);
+            Prepare(CT.Channels[1].WorkInfo, "ct2.db");
+            DevFunctionCls.StartWork(CT, 2);
+        }
+
         static object[] Column(string file, string sql)
         {
             return SQLiteHelp.ExecuteDataTable(file, sql).Rows.Cast<System.Data.DataRow>().Select(r => r[0]).ToArray();
@@ -91,11 +101,7 @@ namespace PublicPara.Tests
         [Fact]
         public void ClearEmptiesTheRunAndKeepsManualAuto()
         {
-            Load();
-            Prepare(FM.WorkInfo, "fm.db");
-            DevFunctionCls.StartWork(FM);
-            Prepare(CT.Channels[1].WorkInfo, "ct2.db");
-            DevFunctionCls.StartWork(CT, 2);
+            StartDeviceAndChannel();
             FM.WorkInfo.Manual_Auto = 1;
             CT.WorkInfo.Manual_Auto = 1;
             SQLiteHelp.ExecuteNonQuery(WiFile(CT), "update workinfo_remote set flowname='Charge'");
@@ -115,11 +121,7 @@ namespace PublicPara.Tests
         [Fact]
         public void AFreshLoadRecoversTheRunAndItsLastChartPoints()
         {
-            Load();
-            Prepare(FM.WorkInfo, "fm.db");
-            DevFunctionCls.StartWork(FM);
-            Prepare(CT.Channels[1].WorkInfo, "ct2.db");
-            DevFunctionCls.StartWork(CT, 2);
+            StartDeviceAndChannel();
             SQLiteHelp.ExecuteNonQuery(FM.WorkInfo.ChartDataPath, "insert into chartdata2 (datainfo) values('3.65|1.2')");
             SQLiteHelp.ExecuteNonQuery(FM.WorkInfo.ChartDataPath, "insert into boardtemperaturedata2 (datainfo) values('31.5')");
             SQLiteHelp.ExecuteNonQuery(CT.Channels[1].WorkInfo.ChartDataPath, "insert into chartdata3 (datainfo) values('3.70|0.5')");
