@@ -1,9 +1,7 @@
 using System;
-using System.Data;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using DAL;
 using PublicPara;
 using Xunit;
 
@@ -37,11 +35,6 @@ namespace PublicPara.Tests
             }
         }
 
-        public string[] Column(string file, string sql)
-        {
-            return SQLiteHelp.ExecuteDataTable(Path.Combine(Folder, file), sql).Rows.Cast<DataRow>().Select(r => r[0].ToString()).ToArray();
-        }
-
         public void Dispose() { Directory.Delete(Folder, true); }
     }
 
@@ -53,7 +46,7 @@ namespace PublicPara.Tests
         [Fact]
         public void OpenChartDataProgramStartsTheViewerWithTheQuotedPathAndIndex()
         {
-            string chart = run.Column("wi/1.wi", "select chartdatapath from workinfo").Single();
+            string chart = (string)TestFiles.Column(Path.Combine(run.Folder, "wi/1.wi"), "select chartdatapath from workinfo").Single();
 
             Assert.Contains("Chart viewer: ok", run.Output);
             Assert.Contains("(stand-in): chart file " + chart + ", battery 1" + Environment.NewLine, run.Output);
@@ -65,7 +58,7 @@ namespace PublicPara.Tests
         public void TheExampleLogsItsShutDownAndExitsWithZero()
         {
             Assert.Equal(0, run.ExitCode);
-            Assert.Contains(run.Column("log/log.db", "select info from operatelog order by rowid").Last(), new[] { "关闭软件", "Shut down the software" });
+            Assert.Contains((string)TestFiles.Column(Path.Combine(run.Folder, "log/log.db"), "select info from operatelog order by rowid").Last(), new[] { "关闭软件", "Shut down the software" });
         }
     }
 }

@@ -6,6 +6,7 @@ using FlowPara;
 using PublicPara;
 using Xunit;
 using FlowInfoCls = FlowPara.FlowParaCls.FlowInfoCls;
+using static PublicPara.Tests.TestFiles;
 
 namespace PublicPara.Tests
 {
@@ -51,11 +52,6 @@ namespace PublicPara.Tests
             DevFunctionCls.StartWork(FM);
             Prepare(CT.Channels[1].WorkInfo, "ct2.db");
             DevFunctionCls.StartWork(CT, 2);
-        }
-
-        static object[] Column(string file, string sql)
-        {
-            return SQLiteHelp.ExecuteDataTable(file, sql).Rows.Cast<System.Data.DataRow>().Select(r => r[0]).ToArray();
         }
 
         [Fact]

@@ -1,4 +1,6 @@
+using System.Data;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Windows.Forms;
 using DAL;
@@ -26,6 +28,12 @@ namespace PublicPara.Tests
                 File.Delete(InFolder(file));
             SystemCls.DispatchPara.IsRemoteControl = false;
             SystemCls.DispatchPara.IsTotalCapacityControl = false;
+        }
+
+        /// <summary>The first column of a query's rows.</summary>
+        public static object[] Column(string file, string sql)
+        {
+            return SQLiteHelp.ExecuteDataTable(file, sql).Rows.Cast<DataRow>().Select(r => r[0]).ToArray();
         }
 
         public static Device NewDevice(int index, string listNumber)
