@@ -24,7 +24,7 @@ namespace PublicPara
         /// <summary>
         /// Starts a run on one channel. ChannelIndex is 1-based because every access uses
         /// ChannelIndex - 1, so the default of -1 only works if the caller passes a real channel.
-        /// Any exception is swallowed and the method returns without a message.
+        /// Any exception is reported to the realtime message list, as in the device overload.
         /// </summary>
         public static void StartWork(Device mDevice,int ChannelIndex = -1)
         {
@@ -151,11 +151,11 @@ namespace PublicPara
                     SQLiteHelp.ExecuteNonQuery(SystemCls.ChartDataTraycodeQueryFile, "insert into traycodewithpath (traycode,filepath)values('" + SqlText(string.Join(",", ChannelWorkInfo.TrayCode)) + "','" + SqlText(ChannelWorkInfo.ChartDataPath) + "')");
                 }
             }
-            catch (Exception) { return; }
+            catch (Exception e) { SystemCls.RealtimeInfoList.Add(e.Message); return; }
         }
         /// <summary>
         /// Starts a run on the whole device. Unlike the channel overload, it also queues the
-        /// encoded recipe for the equipment, and it reports failures to the realtime message list.
+        /// encoded recipe for the equipment.
         /// </summary>
         public static void StartWork(Device mDevice)
         {
@@ -170,9 +170,9 @@ namespace PublicPara
                 string BatParaStr = string.Join<byte>("|", mDevice.WorkInfo.BatPara);
                 string BatPolarityStr = string.Join<byte>("|", mDevice.WorkInfo.BatPolarity);
                 string HaveExceptionStr = "0";
-                // This loop runs HaveException.Length times after the initial "0", so a length of
-                // 3 gives "0|0|0|0".
-                for (int i = 0; i < mDevice.WorkInfo.HaveException.Length; i++)
+                // One "0" flag per HaveException entry, as in the channel overload, e.g. a length of
+                // 3 gives "0|0|0".
+                for (int i = 0; i < mDevice.WorkInfo.HaveException.Length - 1; i++)
                 {
                     HaveExceptionStr += "|0";
                 }

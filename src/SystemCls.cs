@@ -21,21 +21,25 @@ namespace PublicPara
     {
         #region 常量定义
         /// <summary>
+        /// 登录设置文件，默认用户名及各个密码保存在此，不写在程序中
+        /// </summary>
+        private static readonly string mLoginSetFile = Application.StartupPath + "\\login.ini";
+        /// <summary>
         /// 默认用户名
         /// </summary>
-        public static readonly string SetUser = "la";
+        public static readonly string SetUser = FileHelp.ReadIniFile("login", "setuser", mLoginSetFile);
         /// <summary>
         /// 默认密码
         /// </summary>
-        public static readonly string SetPassword = "la";
+        public static readonly string SetPassword = FileHelp.ReadIniFile("login", "setpassword", mLoginSetFile);
         /// <summary>
         /// 最高权限登录密码
         /// </summary>
-        public static readonly string SetSupperPassword = "superla";
+        public static readonly string SetSupperPassword = FileHelp.ReadIniFile("login", "setsupperpassword", mLoginSetFile);
         /// <summary>
         /// 软件登录时DEBUG权限的密码
         /// </summary>
-        public static readonly string DebugPassword = "debug";
+        public static readonly string DebugPassword = FileHelp.ReadIniFile("login", "debugpassword", mLoginSetFile);
         /// <summary>
         /// 设置文件夹
         /// </summary>

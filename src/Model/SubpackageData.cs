@@ -85,7 +85,7 @@ namespace PublicPara.Model
             int dataLength = 0;
             try
             {
-                reader = new System.IO.BinaryReader(new System.IO.FileStream(filePath, System.IO.FileMode.Open));
+                reader = new System.IO.BinaryReader(new System.IO.FileStream(filePath, System.IO.FileMode.Open, System.IO.FileAccess.Read));
                 byte[] bytes = null;
 
                 // Reads the file in chunks of MaxCapacity bytes; only the last chunk can be
@@ -139,8 +139,8 @@ namespace PublicPara.Model
             if (this.ReceiveState < 0)
             {
                 SubpackageEnum EError;
-                // Negative codes not defined in SubpackageEnum are reported with their raw number.
-                if (Enum.TryParse(this.ReceiveState.ToString(), out EError))
+                // Negative codes not defined in SubpackageEnum are reported as undefined states.
+                if (Enum.TryParse(this.ReceiveState.ToString(), out EError) && Enum.IsDefined(typeof(SubpackageEnum), EError))
                 {
                     return EError.ToString();
                 }

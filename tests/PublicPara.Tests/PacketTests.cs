@@ -19,6 +19,8 @@ namespace PublicPara.Tests
             try
             {
                 Assert.True(package.InitFromFile(file));
+                // a file that another reader holds open, read-only, loads as well
+                using (File.OpenRead(file)) Assert.True(new SubpackageData().InitFromFile(file));
                 Assert.Same(package, SubpackageService.GetInstance(7, 66));
                 Assert.Equal(new[] { 1327, 1327, 346 }, package.DataBytes.Select(b => b.Length));
 
@@ -42,7 +44,7 @@ namespace PublicPara.Tests
                 Assert.False(error.IsSuccess);
                 Assert.Equal(SubpackageEnum.NandFlash和sd卡损坏.ToString(), error.Msg);
                 package.ReceiveState = -7;
-                Assert.Equal("-7", package.GetMessageById());
+                Assert.Equal("未定义状态：-7", package.GetMessageById());
 
                 object[] stop = package.GetStopOrder();
                 Assert.Equal(66, stop[0]);

@@ -38,6 +38,10 @@ namespace PublicPara.Tests
             Assert.Equal("0", SystemCls.ServerSQLPara.HaveDB);
             Assert.False(SystemCls.AutoLogOut.Enabled);
             Assert.Equal(5, SystemCls.AutoLogOut.LoginTime_m);
+            // the built-in account comes from the shipped login.ini, not from the code
+            string[] login = { SystemCls.SetUser, SystemCls.SetPassword, SystemCls.SetSupperPassword, SystemCls.DebugPassword };
+            Assert.Equal(new[] { "setuser", "setpassword", "setsupperpassword", "debugpassword" }.Select(k => FileHelp.ReadIniFile("login", k, TestFiles.InFolder("login.ini"))), login);
+            Assert.DoesNotContain("", login);
 
             var process = Assert.Single(SystemCls.AllProcessList);
             Assert.Equal("Formation", process.ProcessName);
